@@ -252,7 +252,8 @@ namespace ElveVel.Plots
             }
           }
           // The last open polyline is emitted after the loop.
-          item.PlotLine.Shapes.Add( new ElveVel.Diagrams.Shapes.Polyline( plotLinePoints, item.PlotLine.Pen, item.PlotLine.ZOrder ) );
+          if( newLine )
+            item.PlotLine.Shapes.Add( new ElveVel.Diagrams.Shapes.Polyline( plotLinePoints, item.PlotLine.Pen, item.PlotLine.ZOrder ) );
         }
 
         // Horizontal grid lines of the item

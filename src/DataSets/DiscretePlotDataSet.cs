@@ -58,8 +58,8 @@ namespace ElveVel.Plots.DataSets
         }
 
         /// <summary>
-        /// With start 0, step 0.5 and three values, the arguments are 0, 0.5 and 1. A zero or
-        /// negative step makes this loop never end.
+        /// One argument per value, start + i * step: with start 0, step 0.5 and three values, the
+        /// arguments are 0, 0.5 and 1.
         /// </summary>
         public DiscretePlotDataSet(
             double argumentStartValue,
@@ -68,11 +68,9 @@ namespace ElveVel.Plots.DataSets
             InterpolationType interpolationType)
             : this(new List<double>(), functionValues, interpolationType)
         {
-            double maxArgument = argumentStartValue + argumentStep * (double)this.functionValues.Count;
-            // Floating accumulation may add one argument more than there are values.
-            for (double argument = argumentStartValue; argument < maxArgument; argument += argumentStep)
+            for (int i = 0; i < this.functionValues.Count; i++)
             {
-                this.argumentValues.Add(argument);
+                this.argumentValues.Add(argumentStartValue + i * argumentStep);
             }
         }
 

@@ -1,0 +1,29 @@
+using System;
+using System.Drawing;
+using ElveVel.Diagrams.Shapes;
+using Point = ElveVel.Drawing.Point;
+using Brush = ElveVel.Drawing.Brush;
+
+namespace ElveVel.Plots.Shapes
+{
+    /// <summary>
+    /// Label of a grid line, showing the value that the line marks.
+    /// </summary>
+    [Serializable]
+    public class GridLabel : Label
+    {
+        protected double energy;
+
+        public GridLabel(Point position, int margin, ContentAlignment alignment, Font font, Color color,
+            Brush backgroundStyle, string value, double energy, bool vertical, int zOrder)
+            : base(position, margin, alignment, font, color, backgroundStyle, value, vertical, zOrder)
+        {
+            this.energy = energy;
+        }
+
+        public double Value
+        {
+            get { return energy; }
+        }
+    }
+}
