@@ -48,14 +48,18 @@ namespace ElveVel.Plots.PropertyEditors
         {
             DataSetInfo info = new DataSetInfo();
             info.Type = (PlotDataSetType)this.typeBox.SelectedItem;
-            info.ArgumentValues = ParseNumbers(this.argumentsBox.Text);
-            info.FunctionValues = ParseNumbers(this.functionsBox.Text);
-            info.InterpolationType = (InterpolationType)this.interpolationBox.SelectedItem;
-            info.LeftHandBeyondMode = (BeyondArgumentValues)this.leftModeBox.SelectedItem;
-            info.LeftHandValue = ParseNumber(this.leftValueBox.Text);
-            info.RightHandBeyondMode = (BeyondArgumentValues)this.rightModeBox.SelectedItem;
-            info.RightHandValue = ParseNumber(this.rightValueBox.Text);
             info.Code = this.codeBox.Text;
+            // Only the chosen kind's numbers are read.
+            if (info.Type == PlotDataSetType.Discrete)
+            {
+                info.ArgumentValues = ParseNumbers(this.argumentsBox.Text);
+                info.FunctionValues = ParseNumbers(this.functionsBox.Text);
+                info.InterpolationType = (InterpolationType)this.interpolationBox.SelectedItem;
+                info.LeftHandBeyondMode = (BeyondArgumentValues)this.leftModeBox.SelectedItem;
+                info.LeftHandValue = ParseNumber(this.leftValueBox.Text);
+                info.RightHandBeyondMode = (BeyondArgumentValues)this.rightModeBox.SelectedItem;
+                info.RightHandValue = ParseNumber(this.rightValueBox.Text);
+            }
             return PlotDataSetEditor.CreateDataSet(info);
         }
 
