@@ -20,9 +20,10 @@ namespace ElveVel.Plots.Tests
             TestPlot plot = NewPlot(item);
             Bitmap bitmap = Paint(plot);
 
-            // 20 sin x leaves the frame -10..10 at the top and bottom and comes back six times.
+            // 20 sin x starts above the frame -10..10 (a lone edge point), comes back seven times
+            // and ends below it; each part is drawn once.
             IList<Polyline> polylines = item.PlotLine.Polylines;
-            Assert.InRange(polylines.Count, 7, 8);
+            Assert.Equal(8, polylines.Count);
             for (int i = 1; i < polylines.Count - 1; i++)
             {
                 Assert.Contains(polylines[i].Points.First().Y, new double[] { 20, 400 });
