@@ -28,11 +28,6 @@ namespace ElveVel.Diagrams.Shapes
             get { return points.AsReadOnly(); }
         }
 
-        public Pen Pen
-        {
-            get { return pen; }
-        }
-
         public override void Draw(Graphics graphics)
         {
             if (points.Count < 2)
