@@ -62,8 +62,8 @@ namespace ElveVel.Plots.DataSets
             }
             else
             {
-                double[] functionValues = info.FunctionValues ?? new double[0];
-                if ((info.ArgumentValues ?? new double[0]).Length != functionValues.Length)
+                double[] functionValues = info.FunctionValues;
+                if (info.ArgumentValues.Length != functionValues.Length)
                 {
                     throw new ArgumentException("Each argument needs one function value.");
                 }

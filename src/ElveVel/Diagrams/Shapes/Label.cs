@@ -24,6 +24,9 @@ namespace ElveVel.Diagrams.Shapes
         protected int labelBoxWidth;
         protected int labelBoxHeight;
 
+        // Labels are made on every paint; one surface measures them all.
+        private static readonly Graphics measuringGraphics = Graphics.FromImage(new Bitmap(1, 1));
+
         public Label(Point position, int margin, ContentAlignment alignment, Font font, Color color,
             Brush backgroundStyle, string text, bool vertical, int zOrder)
             : base(zOrder)
@@ -37,16 +40,12 @@ namespace ElveVel.Diagrams.Shapes
             this.text = text;
             this.vertical = vertical;
             // The style is fixed when the label is made, so the box is measured once.
-            using (Bitmap bitmap = new Bitmap(1, 1))
-            using (Graphics graphics = Graphics.FromImage(bitmap))
-            {
-                SizeF textSize = graphics.MeasureString(text, font);
-                int textWidth = (int)Math.Ceiling(textSize.Width);
-                int textHeight = (int)Math.Ceiling(textSize.Height);
-                // Turned text swaps the sides of its box.
-                this.labelBoxWidth = (vertical ? textHeight : textWidth) + 2 * margin;
-                this.labelBoxHeight = (vertical ? textWidth : textHeight) + 2 * margin;
-            }
+            SizeF textSize = measuringGraphics.MeasureString(text, font);
+            int textWidth = (int)Math.Ceiling(textSize.Width);
+            int textHeight = (int)Math.Ceiling(textSize.Height);
+            // Turned text swaps the sides of its box.
+            this.labelBoxWidth = (vertical ? textHeight : textWidth) + 2 * margin;
+            this.labelBoxHeight = (vertical ? textWidth : textHeight) + 2 * margin;
         }
 
         public int LabelBoxWidth
