@@ -282,9 +282,9 @@ namespace ElveVel.Plots
             {
               ElveVel.Drawing.Point gridLinePointBegin = this.FromLogicalToPhysical( logicalFrameXMin, gridLineValue );
               ElveVel.Drawing.Point gridLinePointEnd = this.FromLogicalToPhysical( logicalFrameXMax, gridLineValue );
-              // A line meant to be 0 may carry a tiny floating-point residue, so it is labelled
-              // with exactly 0.
-              if( Math.Abs( gridLineValue ) < double.Epsilon )
+              // A line meant to be 0 may carry a tiny floating-point residue of the added steps,
+              // so one within a billionth of a step of 0 is labelled with exactly 0.
+              if( Math.Abs( gridLineValue ) < gridStep * 1e-9 )
               {
                 item.HorizontalGrid.AddBasicLine( gridLinePointBegin, gridLinePointEnd, item.VerticalScale.GetScaledValue( 0 ) );
               }
@@ -360,9 +360,9 @@ namespace ElveVel.Plots
             double gridLineValue = Math.Ceiling( logicalFrameXMin / gridStep ) * gridStep;
             while( gridLineValue <= logicalFrameXMax )
             {
-              // On this path a line at x = 0 is added as the axis line, so the label and
-              // zero-index logic below can find it.
-              if( Math.Abs( gridLineValue ) < double.Epsilon )
+              // On this path a line at x = 0, give or take a residue of the added steps, is added
+              // as the axis line, so the label and zero-index logic below can find it.
+              if( Math.Abs( gridLineValue ) < gridStep * 1e-9 )
               {
                 item.VerticalGrid.AddAxisLine( this.FromLogicalToPhysical( 0, logicalFrameYMin ), this.FromLogicalToPhysical( 0, logicalFrameYMax ), item.HorizontalScale.GetScaledValue( 0 ) );
               }

@@ -111,6 +111,25 @@ namespace ElveVel.Plots.Tests
         }
 
         [Fact]
+        public void TakesAGridLineStepsAwayFromTheLowestAsTheLineAtZero()
+        {
+            // From -1 in steps of 0.2, the fifth line misses 0 by a floating-point residue.
+            ExplicitFunctionPlotItem item = Item(x => 0);
+            item.HorizontalGrid.DrawGridFromAxisLine = false;
+            item.VerticalGrid.DrawGridFromAxisLine = false;
+            TestPlot plot = NewPlot(item);
+            plot.LogicalFrameXMin = plot.LogicalFrameYMin = -1;
+            plot.LogicalFrameXMax = plot.LogicalFrameYMax = 1;
+            Paint(plot);
+            Assert.Equal(210, item.VerticalGrid.AxisLine.Begin.X, 9);
+            Assert.Equal(new[] { "-1", "-0.8", "-0.6", "-0.4", "-0.2", "0", "0.2", "0.4", "0.6", "0.8", "1" },
+                item.VerticalLabelStrip.Labels.OrderBy(label => label.Value).Select(label => label.Text));
+            Assert.Contains("0", item.HorizontalLabelStrip.Labels.Where(label => label.Visible).Select(label => label.Text));
+            Assert.All(item.HorizontalLabelStrip.Labels, label => Assert.DoesNotContain("E", label.Text));
+            Assert.True(item.HorizontalLabelStrip.Labels.Count(label => label.Visible) > 2);
+        }
+
+        [Fact]
         public void ReplacedPartsAreDrawnNoMore()
         {
             ExplicitFunctionPlotItem item = Item(Math.Sin);
