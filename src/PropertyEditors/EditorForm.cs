@@ -6,8 +6,9 @@ using System.Windows.Forms.Design;
 namespace ElveVel.Plots.PropertyEditors
 {
     /// <summary>
-    /// Modal dialog of a property editor: a caption and a control a row, a line that says what
-    /// can't be taken, then OK and Cancel. OK closes it only when Apply makes the new value.
+    /// Modal dialog of a property editor: a caption and a control a row, then OK and Cancel, and
+    /// under them a line as wide as the dialog that wraps what can't be taken. OK closes it only
+    /// when Apply makes the new value.
     /// </summary>
     public abstract class EditorForm : Form
     {
@@ -25,7 +26,7 @@ namespace ElveVel.Plots.PropertyEditors
             this.table.ColumnCount = 2;
             this.table.AutoSize = true;
             this.table.Dock = DockStyle.Fill;
-            this.messageLabel.AutoSize = true;
+            this.messageLabel.Dock = DockStyle.Bottom;
             this.messageLabel.ForeColor = System.Drawing.Color.Red;
             Button okButton = new Button();
             okButton.Text = "OK";
@@ -38,11 +39,11 @@ namespace ElveVel.Plots.PropertyEditors
             buttons.Dock = DockStyle.Bottom;
             buttons.Controls.Add(okButton);
             buttons.Controls.Add(cancelButton);
-            buttons.Controls.Add(this.messageLabel);
             this.AcceptButton = okButton;
             this.CancelButton = cancelButton;
             this.Controls.Add(this.table);
             this.Controls.Add(buttons);
+            this.Controls.Add(this.messageLabel);
         }
 
         protected void AddRow(string caption, Control control)
@@ -76,6 +77,7 @@ namespace ElveVel.Plots.PropertyEditors
             {
                 this.messageLabel.Text = exception.Message;
             }
+            this.messageLabel.Height = this.messageLabel.GetPreferredSize(new System.Drawing.Size(this.messageLabel.Width, 0)).Height;
         }
 
         internal object Value

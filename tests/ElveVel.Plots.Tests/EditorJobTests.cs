@@ -114,7 +114,7 @@ namespace ElveVel.Plots.Tests
         [Theory]
         [InlineData(PlotDataSetType.Discrete, "0 1", "5", "", "one function value")]
         [InlineData(PlotDataSetType.Discrete, "0 1", "5 x", "", "'x' is not a number")]
-        [InlineData(PlotDataSetType.Continous, "", "", "Math.Sin(", "does not compile")]
+        [InlineData(PlotDataSetType.Continous, "", "", "Math.Sin(x * 2", "does not compile")]
         public void RefusesADataSetThatCannotBeBuilt(PlotDataSetType type, string arguments, string functions, string code, string message)
         {
             PlotDataSet dataSet = new ContinousPlotDataSet(Math.Cos);
@@ -124,8 +124,14 @@ namespace ElveVel.Plots.Tests
                 dialog.argumentsBox.Text = arguments;
                 dialog.functionsBox.Text = functions;
                 dialog.codeBox.Text = code;
+                dialog.Show();
                 dialog.Accept();
                 Assert.Contains(message, dialog.messageLabel.Text);
+                // The message lies whole within what the dialog draws.
+                for (Control control = dialog.messageLabel; control != dialog; control = control.Parent)
+                {
+                    Assert.True(control.Parent.ClientRectangle.Contains(control.Bounds));
+                }
             }));
         }
 
