@@ -380,7 +380,7 @@ namespace ElveVel.Plots
           else
           {
             // x=0 is located within the logical frame
-            item.VerticalGrid.AddAxisLine( this.FromLogicalToPhysical( 0, logicalFrameYMin ), this.FromLogicalToPhysical( 0, logicalFrameYMax ), item.VerticalScale.GetScaledValue( 0 ) );
+            item.VerticalGrid.AddAxisLine( this.FromLogicalToPhysical( 0, logicalFrameYMin ), this.FromLogicalToPhysical( 0, logicalFrameYMax ), item.HorizontalScale.GetScaledValue( 0 ) );
             for( double auxLineValue = auxGridStep; auxLineValue < gridStep && auxLineValue <= logicalFrameXMax; auxLineValue += auxGridStep )
             {
               item.VerticalGrid.AddAuxLine( this.FromLogicalToPhysical( auxLineValue, logicalFrameYMin ), this.FromLogicalToPhysical( auxLineValue, logicalFrameYMax ), item.HorizontalScale.GetScaledValue( auxLineValue ) );

@@ -71,16 +71,16 @@ namespace ElveVel.Plots.DataSets
             this.function = defaultFunction;
             this.samplingQuantity = 1000;
             this.sampledArgumentInterval = new Interval(0, 0);
-            // Extremes start at the opposite infinities, so no later sample can replace them until
-            // these are reset.
-            this.minimumFunctionValue = Double.NegativeInfinity;
+            // The minimum starts at positive and the maximum at negative infinity, so the first
+            // sample replaces both.
+            this.minimumFunctionValue = Double.PositiveInfinity;
             this.minimumArgument = Double.NaN;
-            this.maximumFunctionValue = Double.PositiveInfinity;
+            this.maximumFunctionValue = Double.NegativeInfinity;
             this.maximumArgument = Double.NaN;
-            // Finite extremes start at the extreme finite doubles for the same reason.
-            this.finiteMinimumFunctionValue = Double.MinValue;
+            // Finite extremes start at the opposite extreme finite doubles for the same reason.
+            this.finiteMinimumFunctionValue = Double.MaxValue;
             this.finiteMinimumArgument = Double.NaN;
-            this.finiteMaximumFunctionValue = Double.MaxValue;
+            this.finiteMaximumFunctionValue = Double.MinValue;
             this.finiteMaximumArgument = Double.NaN;
             this.function = function;
         }
@@ -111,9 +111,9 @@ namespace ElveVel.Plots.DataSets
                     && newArgumentInterval.Contains(this.finiteMinimumArgument)
                     && newArgumentInterval.Contains(this.finiteMaximumArgument))
                 {
-                    // Samples the parts of the previous interval that fall outside the overlap.
+                    // Samples the parts of the required interval that fall outside the overlap.
                     Interval[] requiredIntervals
-                        = this.sampledArgumentInterval.Difference(newArgumentInterval);
+                        = requiredArgumentInterval.Difference(newArgumentInterval);
                     foreach (Interval interval in requiredIntervals)
                     {
                         // Each piece gets at least 1% of the sampling quantity plus one, otherwise
@@ -124,11 +124,11 @@ namespace ElveVel.Plots.DataSets
                             this.samplingQuantity * interval.Length / requiredArgumentInterval.Length);
                         double step = interval.Length / n;
 
-                        double argument = interval.MinimumValue;
-                        // Using <= includes the upper end, but accumulated rounding in the step
-                        // can stop the loop one sample short.
-                        while (argument <= interval.MaximumValue)
+                        // Counting the n + 1 samples, both ends included, ends the loop even
+                        // when a piece of zero length gives a step of zero.
+                        for (int i = 0; i <= n; i++)
                         {
+                            double argument = interval.MinimumValue + i * step;
                             double newValue = GetValue(argument);
                             // NaN results, including those from a throwing function, are skipped
                             // and never become extremes.
@@ -142,7 +142,7 @@ namespace ElveVel.Plots.DataSets
                                 if (newValue > maximumFunctionValue)
                                 {
                                     maximumFunctionValue = newValue;
-                                    maximumArgument = argument;
+                                    this.maximumArgument = argument;
                                 }
                                 // Infinite values update only the plain extremes, never the finite
                                 // ones.
@@ -159,19 +159,26 @@ namespace ElveVel.Plots.DataSets
                                     this.finiteMaximumArgument = argument;
                                 }
                             }
-                            argument += step;
                         }
                     }
                 }
                 else
                 {
-                    // A zero-length interval gives a step of zero, so this loop never advances
-                    // past its start.
+                    // A full resample starts again from the "nothing sampled yet" extremes.
+                    this.minimumFunctionValue = Double.PositiveInfinity;
+                    this.maximumFunctionValue = Double.NegativeInfinity;
+                    this.finiteMinimumFunctionValue = Double.MaxValue;
+                    this.finiteMaximumFunctionValue = Double.MinValue;
+                    this.minimumArgument = this.maximumArgument = Double.NaN;
+                    this.finiteMinimumArgument = this.finiteMaximumArgument = Double.NaN;
+
+                    // A zero-length interval gives a step of zero; counting the samples still
+                    // ends the loop.
                     double step = requiredArgumentInterval.Length / this.samplingQuantity;
 
-                    double argument = requiredArgumentInterval.MinimumValue;
-                    while (argument <= requiredArgumentInterval.MaximumValue)
+                    for (int i = 0; i <= this.samplingQuantity; i++)
                     {
+                        double argument = requiredArgumentInterval.MinimumValue + i * step;
                         double newValue = GetValue(argument);
                         if (!(Double.IsNaN(newValue)))
                         {
@@ -183,7 +190,7 @@ namespace ElveVel.Plots.DataSets
                             if (newValue > maximumFunctionValue)
                             {
                                 maximumFunctionValue = newValue;
-                                maximumArgument = argument;
+                                this.maximumArgument = argument;
                             }
                             if (!(Double.IsInfinity(newValue))
                                 && (newValue < this.finiteMinimumFunctionValue))
@@ -198,7 +205,6 @@ namespace ElveVel.Plots.DataSets
                                 this.finiteMaximumArgument = argument;
                             }
                         }
-                        argument += step;
                     }
                 }
 

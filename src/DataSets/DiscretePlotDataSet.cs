@@ -13,7 +13,7 @@ namespace ElveVel.Plots.DataSets
         //Sorted list which contains arguments data values.
         protected List<double> argumentValues;
 
-        //unsorted list which contains arguments functions values.
+        //List which contains the function values in the order of their arguments.
         protected List<double> functionValues;
 
         //The type of interpolation between
@@ -35,11 +35,12 @@ namespace ElveVel.Plots.DataSets
             double lowerArgumentFunctionValue,
             double higherArgumentFunctionValue)
         {
-            // Only the arguments are sorted, so function values must already be given in ascending
-            // argument order or pairs no longer match.
-            this.functionValues = new List<double>(functionValues);
-            this.argumentValues = new List<double>(argumentValues);
-            this.argumentValues.Sort();
+            // The arguments are sorted with their function values, so each pair stays together.
+            double[] arguments = new List<double>(argumentValues).ToArray();
+            double[] values = new List<double>(functionValues).ToArray();
+            Array.Sort(arguments, values);
+            this.functionValues = new List<double>(values);
+            this.argumentValues = new List<double>(arguments);
             this.interpolationType = interpolationType;
             this.lowerArgumentFunctionValue = lowerArgumentFunctionValue;
             this.higherArgumentFunctionValue = higherArgumentFunctionValue;

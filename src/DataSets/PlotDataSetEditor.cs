@@ -67,6 +67,8 @@ namespace ElveVel.Plots.DataSets
                 {
                     throw new ArgumentException("Each argument needs one function value.");
                 }
+                // Pairs in argument order, so the bound function values are those at the ends.
+                Array.Sort(info.ArgumentValues, functionValues);
                 dataSet = new DiscretePlotDataSet(info.ArgumentValues, functionValues, info.InterpolationType,
                     (info.LeftHandBeyondMode == BeyondArgumentValues.GivenValue || functionValues.Length == 0)
                         ? info.LeftHandValue : functionValues[0],

@@ -90,8 +90,8 @@ namespace ElveVel.Plots.Tests
             item.DataSet = (PlotDataSet)EditDataSet(item.DataSet, dialog =>
             {
                 Assert.Equal("7", dialog.leftValueBox.Text);
-                dialog.argumentsBox.Text = "0 1 2";
-                dialog.functionsBox.Text = "1 2 3";
+                dialog.argumentsBox.Text = "0 2 1";
+                dialog.functionsBox.Text = "1 3 2";
                 dialog.leftValueBox.Text = "-4";
                 dialog.rightModeBox.SelectedItem = BeyondArgumentValues.BoundFunctionValue;
             });

@@ -104,6 +104,18 @@ namespace ElveVel.Plots.Tests
             Paint(plainPlot);
             Assert.Equal(plain.PlotLine.Polylines[0].Points, scaled.PlotLine.Polylines[0].Points);
             Assert.Equal(plain.VerticalLabelStrip.Labels.Select(label => 4 * label.Value), scaled.VerticalLabelStrip.Labels.Select(label => label.Value));
+
+            // The line at x = 0 takes its value from the horizontal scale alone.
+            scaled.VerticalScale = new ShiftedScale();
+            Paint(scaledPlot);
+            Assert.Equal(0, scaled.VerticalGrid.AxisLine.Value);
+        }
+
+        class ShiftedScale : ElveVel.Plots.Scales.Scale
+        {
+            public override double GetScaledValue(double value) { return value + 100; }
+
+            public override double GetUnscaledValue(double value) { return value - 100; }
         }
 
         [Fact]

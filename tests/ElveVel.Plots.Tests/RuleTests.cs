@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using ElveVel.Plots.DataSets;
@@ -17,6 +18,11 @@ namespace ElveVel.Plots.Tests
             Assert.Equal(new ElveVel.Drawing.Point(20, 400), plot.FromLogicalToPhysical(-10, -10));
             Assert.Equal(new ElveVel.Drawing.Point(600, 20), plot.FromLogicalToPhysical(10, 10));
             Assert.Equal(new ElveVel.Drawing.Point(5, 1), plot.FromPhysicalToLogical(455, 191));
+            // Equal points hash alike, and a point that is null equals null alone.
+            Assert.Contains(plot.FromLogicalToPhysical(10, 10), new HashSet<ElveVel.Drawing.Point> { new ElveVel.Drawing.Point(600, 20) });
+            ElveVel.Drawing.Point none = null;
+            Assert.True(none == null);
+            Assert.False(none != null);
         }
 
         [Fact]
@@ -60,6 +66,10 @@ namespace ElveVel.Plots.Tests
             // Hermite at the middle: (2 + 6) / 2 + (tangent 6 - tangent 2) / 16 with tangents 6 and 2.
             Assert.Equal(4.25, spline.GetValue(3), 9);
             Assert.InRange(spline.GetValue(5), 4, 6);
+            // Pairs given out of argument order stay together.
+            DiscretePlotDataSet shuffled = new DiscretePlotDataSet(new double[] { 4, 0, 6, 2 }, new double[] { 6, 0, 4, 2 }, InterpolationType.Linear);
+            Assert.Equal(4, shuffled.GetValue(3));
+            Assert.Equal(0, shuffled.GetValue(-1));
         }
 
         [Fact]

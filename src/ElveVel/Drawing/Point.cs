@@ -52,12 +52,11 @@ namespace ElveVel.Drawing
         }
 
         /// <summary>
-        /// Hashing is by reference while equality is by value, so equal points can land in
-        /// different hash buckets.
+        /// Hashing is by the coordinates, as equality is, so equal points land in the same bucket.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return x.GetHashCode() ^ y.GetHashCode();
         }
 
         public override string ToString()
@@ -76,16 +75,16 @@ namespace ElveVel.Drawing
         }
 
         /// <summary>
-        /// Calls Equals on the left operand, so a null left operand throws.
+        /// Calls Equals on the left operand; a null left operand equals only null.
         /// </summary>
         public static bool operator==(Point left, Point right)
         {
-            return left.Equals(right);
+            return object.ReferenceEquals(left, null) ? object.ReferenceEquals(right, null) : left.Equals(right);
         }
 
         public static bool operator!=(Point left, Point right)
         {
-            return !(left.Equals(right));
+            return !(left == right);
         }
 
         /// <summary>
