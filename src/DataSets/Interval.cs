@@ -66,20 +66,20 @@ namespace ElveVel.Plots.DataSets
         /// </summary>
         public Interval[] Difference(Interval interval)
         {
-            Interval iintervalt = Intersection(interval);
-            if (!(iintervalt.IsEmpty()))
+            Interval intersection = Intersection(interval);
+            if (!(intersection.IsEmpty()))
             {
-                if ((minValue < iintervalt.MinimumValue) && (maxValue == iintervalt.MaximumValue))
+                if ((minValue < intersection.MinimumValue) && (maxValue == intersection.MaximumValue))
                 {
-                    return new Interval[] { new Interval(minValue, iintervalt.MinimumValue) };
+                    return new Interval[] { new Interval(minValue, intersection.MinimumValue) };
                 }
-                else if ((minValue == iintervalt.MinimumValue) && (maxValue > iintervalt.MaximumValue))
+                else if ((minValue == intersection.MinimumValue) && (maxValue > intersection.MaximumValue))
                 {
-                    return new Interval[] { new Interval(iintervalt.MaximumValue, maxValue) };
+                    return new Interval[] { new Interval(intersection.MaximumValue, maxValue) };
                 }
                 else
                 {
-                    return new Interval[] { new Interval(minValue, iintervalt.MinimumValue), new Interval(iintervalt.MaximumValue, maxValue) };
+                    return new Interval[] { new Interval(minValue, intersection.MinimumValue), new Interval(intersection.MaximumValue, maxValue) };
                 }
             }
             else
