@@ -107,10 +107,10 @@ namespace ElveVel.Plots.Elements
         /// <summary>
         /// The axis line goes into the shapes list but not into the basic or auxiliary lists.
         /// </summary>
-        internal void AddAxisLine(Point p1, Point p2, double energy)
+        internal void AddAxisLine(Point p1, Point p2, double value)
         {
             GridLine gridLine =
-                new GridLine(p1, p2, axisLinePen, energy, zOrder);
+                new GridLine(p1, p2, axisLinePen, value, zOrder);
             shapes.Add(gridLine);
             axisLine = gridLine;
         }
@@ -119,18 +119,18 @@ namespace ElveVel.Plots.Elements
         /// Each line is stored both in the shapes list and in its own typed list, so clearing must
         /// cover both.
         /// </summary>
-        internal void AddBasicLine(Point p1, Point p2, double energy)
+        internal void AddBasicLine(Point p1, Point p2, double value)
         {
             GridLine gridLine =
-                new GridLine(p1, p2, basicLinePen, energy, zOrder);
+                new GridLine(p1, p2, basicLinePen, value, zOrder);
             shapes.Add(gridLine);
             basicLines.Add(gridLine);
         }
 
-        internal void AddAuxLine(Point p1, Point p2, double energy)
+        internal void AddAuxLine(Point p1, Point p2, double value)
         {
             GridLine gridLine =
-                new GridLine(p1, p2, auxLinePen, energy, zOrder);
+                new GridLine(p1, p2, auxLinePen, value, zOrder);
             shapes.Add(gridLine);
             auxLines.Add(gridLine);
         }

@@ -87,10 +87,10 @@ namespace ElveVel.Plots.Elements
         /// do not affect it.
         /// </summary>
         internal void AddLabel(Point position, 
-            double energy, string value)
+            double value, string text)
         {
-            Label label = new GridLabel(position, margin, alignment, font, color, backgroundStyle, value, 
-                energy, vertical, zOrder);
+            Label label = new GridLabel(position, margin, alignment, font, color, backgroundStyle, text, 
+                value, vertical, zOrder);
             shapes.Add(label);
         }
 

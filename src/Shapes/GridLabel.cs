@@ -12,18 +12,18 @@ namespace ElveVel.Plots.Shapes
     [Serializable]
     public class GridLabel : Label
     {
-        protected double energy;
+        protected double value;
 
         public GridLabel(Point position, int margin, ContentAlignment alignment, Font font, Color color,
-            Brush backgroundStyle, string value, double energy, bool vertical, int zOrder)
-            : base(position, margin, alignment, font, color, backgroundStyle, value, vertical, zOrder)
+            Brush backgroundStyle, string text, double value, bool vertical, int zOrder)
+            : base(position, margin, alignment, font, color, backgroundStyle, text, vertical, zOrder)
         {
-            this.energy = energy;
+            this.value = value;
         }
 
         public double Value
         {
-            get { return energy; }
+            get { return value; }
         }
     }
 }

@@ -11,12 +11,12 @@ namespace ElveVel.Plots.Shapes
     [Serializable]
     public class GridLine : Polyline
     {
-        protected double energy;
+        protected double value;
 
-        public GridLine(Point p1, Point p2, Pen pen, double energy, int zOrder)
+        public GridLine(Point p1, Point p2, Pen pen, double value, int zOrder)
             : base(new Point[] { p1, p2 }, pen, zOrder)
         {
-            this.energy = energy;
+            this.value = value;
         }
 
         public Point Begin
@@ -31,7 +31,7 @@ namespace ElveVel.Plots.Shapes
 
         public double Value
         {
-            get { return energy; }
+            get { return value; }
         }
     }
 }
