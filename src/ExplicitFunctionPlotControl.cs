@@ -155,11 +155,11 @@ namespace ElveVel.Plots
         for( double x = this.logicalFrameXMin; x < this.logicalFrameXMax; x += LogicalFrameWidth / Math.Max( this.Width / 2, 2 ) )
         {
           // scaled x
-          double xPhysical = item.HorizontalScale.GetScaledValue( x );
+          double scaledX = item.HorizontalScale.GetScaledValue( x );
           // corresponding function value
-          double xValue = item.DataSet.GetValue( xPhysical );
+          double functionValue = item.DataSet.GetValue( scaledX );
           // corresponding unscaled y
-          double yValue = item.VerticalScale.GetUnscaledValue( xValue );
+          double yValue = item.VerticalScale.GetUnscaledValue( functionValue );
           // When fitting, the first sample of the first item resets the vertical range to ±5%
           // around its value, so the range only grows from there. For example, y = 20 gives
           // 19..21. A y of 0 gives an empty range until later samples widen it.
@@ -628,25 +628,25 @@ namespace ElveVel.Plots
     {
       double rawStep = intervalLength / desiredStepsCount;
       double logRound = Math.Floor( Math.Log10( rawStep ) );
-      double OrderOfMag = Math.Pow( 10, logRound );
-      double smallestMismatch = Math.Abs( rawStep - OrderOfMag );
-      double grindStep = OrderOfMag;
-      if( smallestMismatch > Math.Abs( rawStep - 2 * OrderOfMag ) )
+      double orderOfMagnitude = Math.Pow( 10, logRound );
+      double smallestMismatch = Math.Abs( rawStep - orderOfMagnitude );
+      double gridStep = orderOfMagnitude;
+      if( smallestMismatch > Math.Abs( rawStep - 2 * orderOfMagnitude ) )
       {
-        smallestMismatch = Math.Abs( rawStep - 2 * OrderOfMag );
-        grindStep = 2 * OrderOfMag;
+        smallestMismatch = Math.Abs( rawStep - 2 * orderOfMagnitude );
+        gridStep = 2 * orderOfMagnitude;
       }
-      if( smallestMismatch > Math.Abs( rawStep - 5 * OrderOfMag ) )
+      if( smallestMismatch > Math.Abs( rawStep - 5 * orderOfMagnitude ) )
       {
-        smallestMismatch = Math.Abs( rawStep - 5 * OrderOfMag );
-        grindStep = 5 * OrderOfMag;
+        smallestMismatch = Math.Abs( rawStep - 5 * orderOfMagnitude );
+        gridStep = 5 * orderOfMagnitude;
       }
-      if( smallestMismatch > Math.Abs( rawStep - 10 * OrderOfMag ) )
+      if( smallestMismatch > Math.Abs( rawStep - 10 * orderOfMagnitude ) )
       {
-        smallestMismatch = Math.Abs( rawStep - 10 * OrderOfMag );
-        grindStep = 10 * OrderOfMag;
+        smallestMismatch = Math.Abs( rawStep - 10 * orderOfMagnitude );
+        gridStep = 10 * orderOfMagnitude;
       }
-      return grindStep;
+      return gridStep;
     }
 
 
