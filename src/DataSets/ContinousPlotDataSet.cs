@@ -99,28 +99,28 @@ namespace ElveVel.Plots.DataSets
                 //sampled argument interval multiple times.
                 Interval requiredArgumentInterval = new Interval(minimumArgument, maximumArgument);
 
-                Interval newArgumentInterval
+                Interval overlappingArgumentInterval
                     = sampledArgumentInterval.Intersection(requiredArgumentInterval);
 
                 // Reuses the previous samples only when the overlap is non-empty and every
                 // recorded extreme argument lies inside it; any NaN argument fails Contains and
                 // forces a full resample.
-                if (!(newArgumentInterval.IsEmpty())
-                    && newArgumentInterval.Contains(this.minimumArgument)
-                    && newArgumentInterval.Contains(this.maximumArgument)
-                    && newArgumentInterval.Contains(this.finiteMinimumArgument)
-                    && newArgumentInterval.Contains(this.finiteMaximumArgument))
+                if (!(overlappingArgumentInterval.IsEmpty())
+                    && overlappingArgumentInterval.Contains(this.minimumArgument)
+                    && overlappingArgumentInterval.Contains(this.maximumArgument)
+                    && overlappingArgumentInterval.Contains(this.finiteMinimumArgument)
+                    && overlappingArgumentInterval.Contains(this.finiteMaximumArgument))
                 {
                     // Samples the parts of the required interval that fall outside the overlap.
                     Interval[] requiredIntervals
-                        = requiredArgumentInterval.Difference(newArgumentInterval);
+                        = requiredArgumentInterval.Difference(overlappingArgumentInterval);
                     foreach (Interval interval in requiredIntervals)
                     {
                         // Each piece gets at least 1% of the sampling quantity plus one, otherwise
                         // a share proportional to its length; with 1000 samples a piece a tenth of
                         // the required length gets max(11, 100) = 100 steps.
                         int n = (int)Math.Max(
-                            (1.0 + (double)this.samplingQuantity * 0.01),
+                            (1.0 + this.samplingQuantity * 0.01),
                             this.samplingQuantity * interval.Length / requiredArgumentInterval.Length);
                         double step = interval.Length / n;
 
