@@ -89,9 +89,8 @@ namespace ElveVel.Plots.Elements
         internal void AddLabel(Point position, 
             double value, string text)
         {
-            Label label = new GridLabel(position, margin, alignment, font, color, backgroundStyle, text, 
-                value, vertical, zOrder);
-            shapes.Add(label);
+            shapes.Add(new GridLabel(position, margin, alignment, font, color, backgroundStyle, text, 
+                value, vertical, zOrder));
         }
 
         public System.Collections.ObjectModel.ReadOnlyCollection<GridLabel> Labels

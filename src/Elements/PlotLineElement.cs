@@ -38,8 +38,7 @@ namespace ElveVel.Plots.Elements
         internal void AddPolyline(ICollection<Point> points)
         {
             // The polyline keeps the pen in use when it is created.
-            Polyline polyline = new Polyline(points, pen, zOrder);
-            shapes.Add(polyline);
+            shapes.Add(new Polyline(points, pen, zOrder));
         }
 
         public System.Collections.ObjectModel.ReadOnlyCollection<Polyline> Polylines
